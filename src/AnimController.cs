@@ -24,12 +24,12 @@ public class AnimController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Mirrors by negating the y scale, not the x scale.
+	/// Mirrors by negating the x scale.
 	/// </summary>
 	void flip(){
 		isFacingRgt = !isFacingRgt;
 		Vector3 scale = transform.localScale;
-		scale.y *= -1;
+		scale.x *= -1;
 		transform.localScale = scale;
 	}
 

@@ -28,7 +28,7 @@ public class MenuPlayer : MonoBehaviour
 		mStartTime=0;
 		mFireTime=UnityEngine.Random.Range(-150,-30);
 		CreateNew();
-		if (UiManager.GameScreen == UiManager.Scr.MainMenu && transform.name == "Archer1")
+		if (UiManager.GameScreen == UiManager.Scr.GameMenu && transform.name == "Archer1")
 		{
 			mOppAng=0;
 		}
@@ -100,7 +100,7 @@ public class MenuPlayer : MonoBehaviour
 		mIsShoot=false;
 		mKhicha=0.114f;
 		// Only Archer1 on the main menu aims level; every other archer aims at 225 degrees.
-		if (UiManager.GameScreen == UiManager.Scr.MainMenu && transform.name == "Archer1")
+		if (UiManager.GameScreen == UiManager.Scr.GameMenu && transform.name == "Archer1")
 		{
 			mOppAng=0;
 		}

@@ -59,6 +59,7 @@ public class ServiceManager
 	}
 	public void SignOut()
 	{
+		PlayGamesPlatform.Instance.SignOut();
 	}
 
 

@@ -352,10 +352,12 @@ public class UiManager : MonoBehaviour
 
     public void OnClickArrowIcn(int id)
     {
+        GameScreen = Scr.GameArrow;
     }
 
     public void OnClickArmorIcn(int id)
     {
+        GameScreen = Scr.GameArmour;
     }
 
     public void ResetScene()
