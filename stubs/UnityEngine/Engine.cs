@@ -17,6 +17,7 @@ namespace UnityEngine {
 		static bool sLoading;
 		static double sFixedTime;
 
+		public static List<GameObject> Objects => sObjects.ToList();
 		public const float FixedStep = 0.02f;
 		public static float FrameTime = 1 / 60f;
 

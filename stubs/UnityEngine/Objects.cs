@@ -57,6 +57,9 @@ namespace UnityEngine {
 					var made = (Component)component.MemberwiseClone();
 					made.gameObject = copy;
 					made.id = ++Component.sCount;
+					if (made is MonoBehaviour script) {
+						script.awoken = script.started = false;
+					}
 					copy.components.Add(made);
 					map[component] = made;
 				}
