@@ -106,7 +106,7 @@ public class JobTests : Play {
 		Vector2 velocity = arrow.GetComponent<Rigidbody2D>().velocity;
 		Assert.Equal(5, velocity.x, 1);
 		Assert.Equal("PlayerArcher", arrow.transform.parent.name);
-		Assert.InRange(Until(() => GameObject.Find("PlayerArrow") != arrow), 0.2f, 0.25f);
+		Assert.InRange(Until(() => !CPlayer.mIsShoot), 0.2f, 0.25f);
 	}
 
 	[Fact]
@@ -118,7 +118,8 @@ public class JobTests : Play {
 		var shooter = Opp.GetComponent<OppArrow>();
 		Until(() => shooter.mShootNo > 0, 3);
 		ShootAt(Head(Opp));
-		Assert.InRange(Until(() => Opp != null && !Opp.GetComponent<OppArrow>().isKill, 5), 2.5f, 3.1f);
+		Until(() => shooter.isKill, 1);
+		Assert.InRange(Until(() => Opp != null && !Opp.GetComponent<OppArrow>().isKill, 5), 2.9f, 3.1f);
 		Assert.InRange(Opp.transform.position.y, -2.2f, -0.7f);
 	}
 
@@ -157,8 +158,8 @@ public class JobTests : Play {
 		Assert.Contains("Play Games score 1", Out.ToString());
 		Out.GetStringBuilder().Clear();
 		Assert.InRange(Until(() => UiManager.GameScreen == Scr.GameOver, 6), 4.9f, 5.1f);
-		string over = Do("show");
-		Assert.Contains("InterstitialAd shown", over);
+		Assert.Contains("InterstitialAd shown", Out.ToString());
+		string over = Do("wait 0.1");
 		foreach (string row in new[] { "Kills/Value: 1", "Best/Value: 1", "HeadShots/Value: 1", "Shots/Value: 1", "Accuracy/Value: 100.0 %" }) {
 			Assert.Contains("Canvas/GameOver/Stats/" + row, over);
 		}
@@ -168,7 +169,7 @@ public class JobTests : Play {
 	public void GameOverRewardRetryAndBack() {
 		Do("click Play");
 		Until(() => UiManager.GameScreen == Scr.GameOver, 60);
-		Assert.Contains("Accuracy/Value: 0.0 %", Do("show"));
+		Assert.Contains("Accuracy/Value: 0.0 %", Do("wait 0.1"));
 		Assert.Contains("Canvas/Coins/Value: 25", Do("click Btn_Reward"));
 		Assert.Contains("mCoinVal=25", File.ReadAllText(Prefs));
 		Assert.Contains("Canvas/Play/Kills: 0", Do("click Retry"));

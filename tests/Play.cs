@@ -102,6 +102,7 @@ public class Play : IDisposable {
 	}
 
 	protected static GameObject Opp => GameObject.Find("Opp");
-	protected static Vector2 Head(GameObject archer) => archer.transform.GetChild(5).position;
+	/// <summary>A quarter unit above the head's centre: an arc from the lower left meets the body first below that.</summary>
+	protected static Vector2 Head(GameObject archer) => archer.transform.GetChild(5).position + new Vector3(0, 0.25f);
 	protected static Vector2 Body(GameObject archer) => archer.transform.GetChild(0).position;
 }
