@@ -105,9 +105,10 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>Objects made by a Start are started in the same pass, before any physics step.</summary>
 		static void StartAll() {
-			foreach (GameObject go in sObjects.ToList()) {
-				foreach (MonoBehaviour script in Scripts(go)) {
+			for (int i = 0; i < sObjects.Count; i++) {
+				foreach (MonoBehaviour script in Scripts(sObjects[i])) {
 					if (script.awoken && !script.started) {
 						script.started = true;
 						Invoke(script, "Start");
@@ -121,7 +122,7 @@ namespace UnityEngine {
 
 		internal static void Send(GameObject go, string message, params object[] args) {
 			foreach (MonoBehaviour script in Scripts(go)) {
-				if (script.started && !script.destroyed && go.activeInHierarchy) {
+				if (script.started && !script.dying && !go.dying && go.activeInHierarchy) {
 					Invoke(script, message, args);
 				}
 			}

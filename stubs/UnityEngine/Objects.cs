@@ -11,7 +11,7 @@ namespace UnityEngine {
 	}
 
 	public class Object {
-		internal bool destroyed;
+		internal bool destroyed, dying;
 
 		public virtual string name { get; set; }
 
@@ -70,9 +70,10 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		/// <summary>Destroys at the end of the frame, or after t scaled seconds.</summary>
+		/// <summary>Destroys at the end of the frame, getting no more messages, or after t scaled seconds.</summary>
 		public static void Destroy(Object obj, float t = 0) {
 			if (obj != null) {
+				obj.dying |= t <= 0;
 				Engine.sDestroys.Add((obj, Time.time + t));
 			}
 		}
