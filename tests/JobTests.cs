@@ -119,7 +119,7 @@ public class JobTests : Play {
 		Until(() => shooter.mShootNo > 0, 3);
 		ShootAt(Head(Opp));
 		Until(() => shooter.isKill, 1);
-		Assert.InRange(Until(() => Opp != null && !Opp.GetComponent<OppArrow>().isKill, 5), 2.9f, 3.1f);
+		Assert.InRange(Until(() => Opp != null, 5), 2.9f, 3.1f);
 		Assert.InRange(Opp.transform.position.y, -2.2f, -0.7f);
 	}
 

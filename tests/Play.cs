@@ -101,7 +101,9 @@ public class Play : IDisposable {
 		return Do($"drag 640 360 {640 - 320 * Math.Cos(angle):F0} {360 - 320 * Math.Sin(angle):F0}");
 	}
 
-	protected static GameObject Opp => GameObject.Find("Opp");
+	/// <summary>The opponents still standing.</summary>
+	protected static GameObject[] Opps => Engine.Objects.Where(o => o.name == "Opp" && o.activeInHierarchy && !o.GetComponent<OppArrow>().isKill).ToArray();
+	protected static GameObject Opp => Opps.FirstOrDefault();
 	/// <summary>A quarter unit above the head's centre: an arc from the lower left meets the body first below that.</summary>
 	protected static Vector2 Head(GameObject archer) => archer.transform.GetChild(5).position + new Vector3(0, 0.25f);
 	protected static Vector2 Body(GameObject archer) => archer.transform.GetChild(0).position;
