@@ -38,7 +38,6 @@ static class Scenes {
 		Node(Node(menu, "Best"), "Value", "");
 		GameObject settings = Node(canvas, "Settings");
 		Node(settings, "Title", "Settings: Music  Sound  Back");
-		GameObject music = Switch(settings, "Music"), sound = Switch(settings, "Sound");
 		Node(Node(canvas, "Shop"), "Title", "Shop: icon armor N  icon arrow N  Back");
 		foreach (string name in new[] { "Armor", "Arrow" }) {
 			GameObject screen = Node(canvas, name + "s");
@@ -49,9 +48,7 @@ static class Scenes {
 			}
 		}
 		var ui = canvas.GetComponent<UiManager>();
-		Tail(canvas, ui);
-		Set(ui, "mObjMusic", music);
-		Set(ui, "mObjSound", sound);
+		Tail(canvas, ui, settings);
 		Set(ui, "mMenuPlayer1", MenuArcher("Archer1", -4.5f, LeftArcher));
 		Set(ui, "mMenuPlayer2", MenuArcher("Archer2", 4.5f, RightArcher));
 	}
@@ -67,7 +64,8 @@ static class Scenes {
 		GameObject label = Node(play, "HeadShot", "HEADSHOT");
 		label.AddComponent<Animation>();
 		label.SetActive(false);
-		Node(Node(canvas, "Pause"), "Title", "Paused: Continue  Back");
+		GameObject pause = Node(canvas, "Pause");
+		Node(pause, "Title", "Paused: Continue  Back");
 		GameObject over = Node(canvas, "GameOver");
 		Node(over, "Title", "Game over: Retry  Back  Btn_Reward");
 		Node(over, "Panel");
@@ -78,7 +76,7 @@ static class Scenes {
 		GameObject reward = Node(over, "Btn_Reward");
 		reward.AddComponent<Button>();
 		Node(reward, "Value", "");
-		Tail(canvas, canvas.GetComponent<UiManager>());
+		Tail(canvas, canvas.GetComponent<UiManager>(), pause);
 		GameObject player = Archer("PlayerArcher", new Vector2(-4.8f, -2f), LeftArcher, "PlayerBase");
 		var archer = player.AddComponent<CPlayer>();
 		Set(archer, "mDhanush", player.transform.GetChild(9).gameObject);
@@ -105,8 +103,10 @@ static class Scenes {
 		return canvas;
 	}
 
-	/// <summary>The canvas's last children: total coins and the not-enough popup; the click sound.</summary>
-	static void Tail(GameObject canvas, UiManager ui) {
+	/// <summary>The music and sound switches; the canvas's last children, total coins and the not-enough popup; the click sound.</summary>
+	static void Tail(GameObject canvas, UiManager ui, GameObject switches) {
+		Set(ui, "mObjMusic", Switch(switches, "Music"));
+		Set(ui, "mObjSound", Switch(switches, "Sound"));
 		GameObject coins = Node(canvas, "Coins");
 		Node(coins, "Value", "");
 		GameObject notEnough = Node(canvas, "NotEnough", "Not enough coins: Ok");
@@ -119,7 +119,7 @@ static class Scenes {
 	static GameObject Switch(GameObject parent, string name) {
 		GameObject icon = Node(parent, name);
 		Node(icon, "On", name + " on");
-		Node(icon, "Off", name + " off");
+		Node(icon, "Off", name + " off").SetActive(false);
 		return icon;
 	}
 

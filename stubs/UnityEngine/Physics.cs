@@ -59,7 +59,7 @@ namespace UnityEngine {
 			var live = Engine.sObjects.Where(go => go.activeInHierarchy).ToList();
 			foreach (Rigidbody2D body in live.SelectMany(go => go.components.OfType<Rigidbody2D>()).Where(b => b.simulated).ToList()) {
 				body.velocity += gravity * (body.gravityScale * dt);
-				body.transform.position = (Vector2)body.transform.position + body.velocity * dt;
+				body.transform.position += (Vector3)(body.velocity * dt);
 			}
 			var colliders = live.SelectMany(go => go.components.OfType<Collider2D>())
 				.Where(c => c.GetComponent<Rigidbody2D>() == null || c.GetComponent<Rigidbody2D>().simulated).ToList();
