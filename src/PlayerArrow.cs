@@ -78,6 +78,7 @@ public class PlayerArrow : MonoBehaviour
 				if(shootForce<0.001f)
 				{
 					CPlayer.mAng=-45;
+					ishilana=true;
 					return;
 				}
 				else

@@ -104,7 +104,7 @@ public class ServiceManager
 	{
 		if (Authenticated)
 		{
-			Social.ReportScore(scr, "", success => {
+			Social.ReportScore(scr, GameServices.leaderboard_high_score, success => {
 			});
 
 		}
