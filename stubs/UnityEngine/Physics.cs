@@ -63,11 +63,12 @@ namespace UnityEngine {
 			}
 			var colliders = live.SelectMany(go => go.components.OfType<Collider2D>())
 				.Where(c => c.GetComponent<Rigidbody2D>() == null || c.GetComponent<Rigidbody2D>().simulated).ToList();
+			var moving = colliders.Where(c => c.GetComponent<Rigidbody2D>() != null).ToHashSet();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider2D a = colliders[i], b = colliders[j];
-					if (a.gameObject != b.gameObject && (Moves(a) || Moves(b))
+					if (a.gameObject != b.gameObject && (moving.Contains(a) || moving.Contains(b))
 						&& !sIgnored.Contains((Math.Min(a.gameObject.layer, b.gameObject.layer), Math.Max(a.gameObject.layer, b.gameObject.layer)))
 						&& Overlap(a, b)) {
 						now.Add(a.id < b.id ? (a, b) : (b, a));
@@ -87,8 +88,6 @@ namespace UnityEngine {
 			}
 			sContacts = now;
 		}
-
-		static bool Moves(Collider2D c) => c.GetComponent<Rigidbody2D>() != null;
 
 		static bool Overlap(Collider2D a, Collider2D b) {
 			if (a is CircleCollider2D && b is BoxCollider2D) {
