@@ -102,8 +102,8 @@ public class MenuAI : MonoBehaviour {
 		// The integer overload of Random.Range gives a whole impulse from 10 to 14.
 		magn = Random.Range (10, 15);
 		Vector2 ang;
-		ang.x = (Mathf.Cos (0.017453292f * mArrowParent.mOppAng)) * magn; //0.017453292 = Deg to rad
-		ang.y = (Mathf.Sin (0.017453292f * mArrowParent.mOppAng)) * magn;
+		ang.x = (Mathf.Cos (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
+		ang.y = (Mathf.Sin (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
 		mOppArrow.gravityScale = 0.5f;
 		mOppArrow.AddForce (new Vector2 (ang.x, ang.y), ForceMode2D.Impulse);
 		isFire = mArrowParent.mIsShoot = true;

@@ -86,8 +86,8 @@ public class PlayerArrow : MonoBehaviour
 					if(shootForce>15f)
 						shootForce=15f;
 					Vector2 pos;
-					pos.x=Mathf.Cos(0.0174532925f*CPlayer.mAng)*shootForce;
-					pos.y=Mathf.Sin(0.0174532925f*CPlayer.mAng)*shootForce;
+					pos.x=Mathf.Cos(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
+					pos.y=Mathf.Sin(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
 
 					mArrow.AddForce(new Vector2(pos.x,pos.y),ForceMode2D.Impulse);
 					mArrow.gravityScale = 0.5f;
