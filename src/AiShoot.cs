@@ -23,14 +23,14 @@ public class AiShoot : MonoBehaviour {
 		// Once the player is killed, the target is a random screen point at 20–40% of the width
 		// and 20–85% of the height, not a child of PlayerArcher.
 		if (!CPlayer.isPlrKill) {
-			mPlr = GameObject.Find ("PlayerArcher").gameObject;
+			mPlr = GameObject.Find ("PlayerArcher");
 			no = Random.Range (0, mPlr.transform.childCount - 1);
 			mScrPos2 = mPlr.transform.GetChild (no).transform.position;
 		} else {
 			Vector2 tempPos;
 			tempPos.x = Random.Range (Screen.width * 0.2f, Screen.width * 0.4f);
 			tempPos.y = Random.Range (Screen.height * 0.2f, Screen.height * 0.85f);
-			mPlayerPos = (Vector2)Camera.main.ScreenToWorldPoint (tempPos);
+			mPlayerPos = Camera.main.ScreenToWorldPoint (tempPos);
 		}
 
 		mArrowParent = transform.parent.parent.GetComponent<OppArrow> ();

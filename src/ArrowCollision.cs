@@ -217,7 +217,7 @@ public class ArrowCollision : MonoBehaviour {
 
 	void BloodOpp(int no){
 		//creating blood when arrow collide
-		mBloodAniOpp = Instantiate (mBloodAnim,new Vector3(gameObject.transform.position.x,gameObject.transform.position.y,gameObject.transform.position.z),Quaternion.identity)as GameObject;
+		mBloodAniOpp = Instantiate (mBloodAnim,new Vector3(gameObject.transform.position.x,gameObject.transform.position.y,gameObject.transform.position.z),Quaternion.identity);
 		// Blood particles collide against the "ColliderLower" object so they land on the ground.
 		mBloodAniOpp.GetComponent<ParticleSystem>().collision.SetPlane(0,GameObject.Find("ColliderLower").transform);
 		var main = mBloodAniOpp.GetComponent<ParticleSystem>().main;
@@ -227,7 +227,7 @@ public class ArrowCollision : MonoBehaviour {
 
 	void BloodPlayer(int no){
 		//creating blood when arrow collide
-		mBloodAniPlr = Instantiate (mBloodAnim,new Vector3(gameObject.transform.position.x,gameObject.transform.position.y,gameObject.transform.position.z),Quaternion.identity)as GameObject;
+		mBloodAniPlr = Instantiate (mBloodAnim,new Vector3(gameObject.transform.position.x,gameObject.transform.position.y,gameObject.transform.position.z),Quaternion.identity);
 		mBloodAniPlr.GetComponent<ParticleSystem>().collision.SetPlane(0,GameObject.Find("ColliderLower").transform);
 		var main = mBloodAniPlr.GetComponent<ParticleSystem>().main;
 		main.maxParticles = no;

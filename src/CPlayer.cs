@@ -81,7 +81,7 @@ public class CPlayer : MonoBehaviour {
 	}
 		
 	void CreateNew(){
-		mArrow = Instantiate (mArrowClone, mDhanush.transform.GetChild (1).transform.position, Quaternion.identity) as GameObject;
+		mArrow = Instantiate (mArrowClone, mDhanush.transform.GetChild (1).transform.position, Quaternion.identity);
 		mArrow.transform.parent = mDhanush.transform;
 		mArrow.transform.position = mDhanush.transform.GetChild (1).transform.position;
 		mStartTime = 0;

@@ -57,7 +57,7 @@ public class CreateOpp : MonoBehaviour {
 			pos.y = Random.Range (Screen.height * .2f, Screen.height * .4f);
 		}
 		pos = Camera.main.ScreenToWorldPoint (pos);
-		mOpp = Instantiate (mOppClone, pos, Quaternion.identity) as GameObject;
+		mOpp = Instantiate (mOppClone, pos, Quaternion.identity);
 		mOpp.transform.name = "Opp";
 		mOpp.transform.parent = transform;
 		Change++;
@@ -76,7 +76,7 @@ public class CreateOpp : MonoBehaviour {
 		pos.x = Random.Range (Screen.width / 2 -20, Screen.width - 50);
 		pos.y = Random.Range (Screen.height * .65f, Screen.height * .8f);
 		pos = Camera.main.ScreenToWorldPoint (pos);
-		mOpp = Instantiate (mOppClone, pos, Quaternion.identity) as GameObject;
+		mOpp = Instantiate (mOppClone, pos, Quaternion.identity);
 		mOpp.transform.name = "Opp";
 		mOpp.transform.parent = transform;
 
@@ -84,7 +84,7 @@ public class CreateOpp : MonoBehaviour {
 		pos.x = Random.Range (Screen.width / 2 + 20, Screen.width - 50);
 		pos.y = Random.Range (Screen.height * .25f, Screen.height * .45f);
 		pos = Camera.main.ScreenToWorldPoint (pos);
-		mOpp = Instantiate (mOppClone, pos, Quaternion.identity) as GameObject;
+		mOpp = Instantiate (mOppClone, pos, Quaternion.identity);
 		mOpp.transform.name = "Opp";
 		mOpp.transform.parent = transform;
 	}

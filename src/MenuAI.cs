@@ -29,10 +29,10 @@ public class MenuAI : MonoBehaviour {
 		// layers keep each arrow from hitting its own shooter.
 		if (mArrowParent.transform.name == "Archer1") {
 			pos.x = Random.Range (Screen.width - 50, Screen.width);
-			gameObject.transform.gameObject.layer = 11;	//RightArcher 
+			gameObject.layer = 11;	//RightArcher 
 		} else {
 			pos.x = Random.Range (Screen.width * .2f, Screen.width * .4f);
-			gameObject.transform.gameObject.layer = 12;	//LeftArcher
+			gameObject.layer = 12;	//LeftArcher
 		}
 		pos.y = Random.Range (Screen.height * .5f, Screen.height * .85f);
 		mPlayerPos = Camera.main.ScreenToWorldPoint (pos);

@@ -17,7 +17,7 @@ public class SetScreenRatio : MonoBehaviour {
 		Screen.SetResolution( (int)width, (int)height,true);
 		int pixelsPerUnit=100;
 		float aspectRatio = width/height; 
-		float currentAspectRatio = (float) Screen.width / (float) Screen.height;
+		float currentAspectRatio = (float) Screen.width / Screen.height;
 		// Screens at 16:9 or wider keep a half-height of 3.6. Narrower screens get a larger size
 		// so the 12.8-unit width stays visible. For example, 4:3 gives 1.778/1.333 = 1.333, so the
 		// size is 4.8.

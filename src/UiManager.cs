@@ -133,7 +133,7 @@ public class UiManager : MonoBehaviour
 
                 // Float division by zero gives NaN or Infinity rather than throwing, and the check
                 // below replaces it with 0. For example, 7 kills from 20 shots shows "35.0 %".
-                float Acc = (float)CPlayer.mKillNo / (float)CPlayer.mFireCount * 100;
+                float Acc = (float)CPlayer.mKillNo / CPlayer.mFireCount * 100;
 
                 if (CPlayer.mFireCount < 1)
                 {
