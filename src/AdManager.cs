@@ -109,8 +109,6 @@ public class AdManager
 	}
 
 	public void HandleRewardBasedVideoRewarded (object sender, Reward args) {
-		string type = args.Type;
-		double amount = args.Amount;
 		// Grants a fixed 25 coins per reward and saves straight away.
 		CPlayer.mTotalCoin += 25;
 		UiManager.SavaData ();

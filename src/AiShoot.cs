@@ -103,7 +103,7 @@ public class AiShoot : MonoBehaviour {
 		force.x = Mathf.Cos (Mathf.Deg2Rad * mArrowParent.mOppAng) * factor;
 		force.y = Mathf.Sin (Mathf.Deg2Rad * mArrowParent.mOppAng) * factor;
 		mOppArrow.gravityScale = 0.5f;
-		mOppArrow.AddForce (new Vector2(force.x, force.y), ForceMode2D.Impulse);
+		mOppArrow.AddForce (force, ForceMode2D.Impulse);
 		isFire = mArrowParent.mIsShoot = true;		
 		// Detaching from the bow lets the arrow fly free of the parent's movement.
 		mOppArrow.transform.parent = transform.root;

@@ -148,9 +148,8 @@ public class ArrowCollision : MonoBehaviour {
 				other.gameObject.GetComponent<Rigidbody2D> ().gravityScale = 0;
 				other.gameObject.GetComponent<Rigidbody2D> ().velocity = Vector2.zero;
 				mHeadAnim.Play ();
-				GameObject go = other.gameObject;
-				Destroy (go.GetComponent <MenuAI> ());
-				Destroy (go, 2.0f);
+				Destroy (other.gameObject.GetComponent <MenuAI> ());
+				Destroy (other.gameObject, 2.0f);
 			}
 		}
 	}
@@ -217,7 +216,7 @@ public class ArrowCollision : MonoBehaviour {
 
 	void BloodOpp(int no){
 		//creating blood when arrow collide
-		mBloodAniOpp = Instantiate (mBloodAnim,new Vector3(gameObject.transform.position.x,gameObject.transform.position.y,gameObject.transform.position.z),Quaternion.identity);
+		mBloodAniOpp = Instantiate (mBloodAnim,gameObject.transform.position,Quaternion.identity);
 		// Blood particles collide against the "ColliderLower" object so they land on the ground.
 		mBloodAniOpp.GetComponent<ParticleSystem>().collision.SetPlane(0,GameObject.Find("ColliderLower").transform);
 		var main = mBloodAniOpp.GetComponent<ParticleSystem>().main;
@@ -227,7 +226,7 @@ public class ArrowCollision : MonoBehaviour {
 
 	void BloodPlayer(int no){
 		//creating blood when arrow collide
-		mBloodAniPlr = Instantiate (mBloodAnim,new Vector3(gameObject.transform.position.x,gameObject.transform.position.y,gameObject.transform.position.z),Quaternion.identity);
+		mBloodAniPlr = Instantiate (mBloodAnim,gameObject.transform.position,Quaternion.identity);
 		mBloodAniPlr.GetComponent<ParticleSystem>().collision.SetPlane(0,GameObject.Find("ColliderLower").transform);
 		var main = mBloodAniPlr.GetComponent<ParticleSystem>().main;
 		main.maxParticles = no;
@@ -235,9 +234,7 @@ public class ArrowCollision : MonoBehaviour {
 	}
 
 	void Die(GameObject other){
-		float dir1 = Random.Range(0.2f, 1f);
-		float dir2 = Random.Range(0.1f, 0.7f);
-		Vector2 dir = new Vector2(dir1, dir2); 
+		Vector2 dir = new Vector2(Random.Range(0.2f, 1f), Random.Range(0.1f, 0.7f));
 		// Knock-back impulse has fixed strength 13 with a random up-and-right direction, e.g. (1,
 		// 0.7) scaled to about (10.6, 7.4).
 		dir = dir.normalized * 13;
@@ -259,8 +256,7 @@ public class ArrowCollision : MonoBehaviour {
 		// this loop throws.
 		for (int i = 0; i < transform.parent.childCount-1; i++) {
 			if (transform.parent.GetChild (i).name != "Base") {
-				Rigidbody2D go = transform.parent.GetChild (i).GetComponent <Rigidbody2D> ();
-				go.gravityScale = 1;
+				transform.parent.GetChild (i).GetComponent <Rigidbody2D> ().gravityScale = 1;
 			}
 		}
 

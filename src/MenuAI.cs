@@ -98,14 +98,13 @@ public class MenuAI : MonoBehaviour {
 	}
 
 	void Shoot(){		//Fire arrow in direcction --> mScrPos2 - mScrPos
-		float magn = 0;
 		// The integer overload of Random.Range gives a whole impulse from 10 to 14.
-		magn = Random.Range (10, 15);
+		float magn = Random.Range (10, 15);
 		Vector2 ang;
 		ang.x = (Mathf.Cos (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
 		ang.y = (Mathf.Sin (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
 		mOppArrow.gravityScale = 0.5f;
-		mOppArrow.AddForce (new Vector2 (ang.x, ang.y), ForceMode2D.Impulse);
+		mOppArrow.AddForce (ang, ForceMode2D.Impulse);
 		isFire = mArrowParent.mIsShoot = true;
 		// Unparenting lets the arrow fly free of the bow's rotation.
 		mOppArrow.transform.parent = transform.root;

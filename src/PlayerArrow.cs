@@ -89,7 +89,7 @@ public class PlayerArrow : MonoBehaviour
 					pos.x=Mathf.Cos(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
 					pos.y=Mathf.Sin(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
 
-					mArrow.AddForce(new Vector2(pos.x,pos.y),ForceMode2D.Impulse);
+					mArrow.AddForce(pos,ForceMode2D.Impulse);
 					mArrow.gravityScale = 0.5f;
 					isFire = CPlayer.mIsShoot = true;
 					transform.parent.parent.GetComponent<CPlayer>().PlayShot();

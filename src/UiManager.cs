@@ -384,8 +384,7 @@ public class UiManager : MonoBehaviour
         }
 
         // Sound is saved as 1 or 0. Any other stored value reads as off.
-        int Val = PlayerPrefs.GetInt("Sound", isSound ? 1 : 0);
-        isSound = Val == 1 ? true : false;
+        isSound = PlayerPrefs.GetInt("Sound", isSound ? 1 : 0) == 1;
     }
 
     public static void SavaData()

@@ -74,8 +74,6 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class Reward : EventArgs {
-		public string Type;
-		public double Amount;
 	}
 
 	public class RewardBasedVideoAd {
@@ -94,7 +92,7 @@ namespace GoogleMobileAds.Api {
 			if (mLoaded) {
 				mLoaded = false;
 				Console.WriteLine("RewardBasedVideoAd shown");
-				OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 25 });
+				OnAdRewarded?.Invoke(this, new Reward());
 				OnAdClosed?.Invoke(this, EventArgs.Empty);
 			}
 		}
