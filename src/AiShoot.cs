@@ -11,7 +11,7 @@ public class AiShoot : MonoBehaviour {
 	GameObject mPlr;
 	int no;
 	OppArrow mArrowParent;
-	float tmp1, rnd;
+	float swayTime, rnd;
 
 	void Start () {
 		mOppArrow = GetComponent<Rigidbody2D> ();
@@ -49,11 +49,11 @@ public class AiShoot : MonoBehaviour {
 				mScrPos = mOppArrow.transform.position;	
 				if (mArrowParent.mFireTime < 40) {					
 					// Frames 0–39: the aim sways up to 5 degrees either side of 225.
-					mArrowParent.mOppAng = Mathf.Sin (tmp1) * 5;
+					mArrowParent.mOppAng = Mathf.Sin (swayTime) * 5;
 					mArrowParent.mOppAng += 225;
-					tmp1 += Time.deltaTime * 5;
+					swayTime += Time.deltaTime * 5;
 				} else {					
-					tmp1 = 0;
+					swayTime = 0;
 					// The offset is picked once, at frame 40. Integer Random.Range excludes the
 					// maximum, so the first shot gets 140–149 and later shots get 160–169.
 					if (mArrowParent.mFireTime == 40) {
@@ -65,9 +65,9 @@ public class AiShoot : MonoBehaviour {
 					}
 					// Angle from the target to the arrow plus the offset, eased toward over frames
 					// 40–59.
-					float factor = Mathf.Atan2 (mScrPos.y - mScrPos2.y,
+					float ang = Mathf.Atan2 (mScrPos.y - mScrPos2.y,
 						mScrPos.x - mScrPos2.x) * Mathf.Rad2Deg + rnd;
-					mArrowParent.mOppAng = Mathf.Lerp (mArrowParent.mOppAng, factor, Time.deltaTime * 10);
+					mArrowParent.mOppAng = Mathf.Lerp (mArrowParent.mOppAng, ang, Time.deltaTime * 10);
 
 
 				}
@@ -92,16 +92,16 @@ public class AiShoot : MonoBehaviour {
 	}
 
 	void Shoot(){
-		float factor = 0;
+		float magn = 0;
 		if (mArrowParent.mShootNo == 0) {
 			// Impulse is 5 or 6 for the first shot and 10–14 for later shots.
-			factor = Random.Range (5, 7);
+			magn = Random.Range (5, 7);
 		} else {
-			factor = Random.Range (10, 15);
+			magn = Random.Range (10, 15);
 		}
 		Vector2 force;		
-		force.x = Mathf.Cos (Mathf.Deg2Rad * mArrowParent.mOppAng) * factor;
-		force.y = Mathf.Sin (Mathf.Deg2Rad * mArrowParent.mOppAng) * factor;
+		force.x = Mathf.Cos (Mathf.Deg2Rad * mArrowParent.mOppAng) * magn;
+		force.y = Mathf.Sin (Mathf.Deg2Rad * mArrowParent.mOppAng) * magn;
 		mOppArrow.gravityScale = 0.5f;
 		mOppArrow.AddForce (force, ForceMode2D.Impulse);
 		isFire = mArrowParent.mIsShoot = true;		

@@ -54,14 +54,14 @@ public class ArrowCollision : MonoBehaviour {
 				// Bow, base and hand colliders never take damage, and an arrow whose rigidbody is
 				// already switched off has already stuck somewhere, so it cannot score twice.
 				if (gameObject.tag != "OppBase" && gameObject.tag != "Dhanush" && gameObject.tag != "PlayerBase" && gameObject.name != "handR" && gameObject.name != "handL" && gameObject.name != "handL1" && other.gameObject.GetComponent<Rigidbody2D> ().simulated) {
-					Transform go;			
+					Transform shooter;			
 					// A player arrow is still parented under the player's bow here, so the
 					// shooter's CPlayer is reachable through it for the hit sound; an opponent
 					// arrow falls back to this archer's own parent.
 					if (other.gameObject.name == "PlayerArrow") {
-						go = other.gameObject.transform.parent;
+						shooter = other.gameObject.transform.parent;
 					} else {
-						go = gameObject.transform.parent;
+						shooter = gameObject.transform.parent;
 					}
 
 					// Mke the arrow a child of the collided element and alter the lcoal position 
@@ -110,15 +110,15 @@ public class ArrowCollision : MonoBehaviour {
 							mHeadShotTxt.SetActive (true);
 							mHeadShotTxt.transform.position = gameObject.transform.position;
 							mHeadShotTxt.GetComponent <Animation> ().Play ();
-							if (go != null) {
-								go.GetComponent <CPlayer> ().PlayHeadShot ();
+							if (shooter != null) {
+								shooter.GetComponent <CPlayer> ().PlayHeadShot ();
 							}
 						} else {
 							mOpp.mDieCnt++;
 							mHeadAnim.Play ();
 							BloodPlayer (5);
-							if (go != null) {
-								go.GetComponent <CPlayer> ().PlaybodyShot ();
+							if (shooter != null) {
+								shooter.GetComponent <CPlayer> ().PlaybodyShot ();
 							}
 						}
 						LifeBar (other.gameObject.name);
@@ -203,14 +203,14 @@ public class ArrowCollision : MonoBehaviour {
 	/// </summary>
 	void LifeBar(string name){
 		int x = transform.parent.childCount -1;
-		int temp = 0;
+		int hits = 0;
 		if(name == "OppArrow"){
-			temp = CPlayer.mPlyrDie;
+			hits = CPlayer.mPlyrDie;
 		}else{
-			temp = mOpp.mDieCnt;
+			hits = mOpp.mDieCnt;
 		}
 		if(transform.parent.GetChild (x).name == "Base"){
-			transform.parent.GetChild (x).GetChild (1).transform.localScale = new Vector2 ((temp>1)?0:0.5f, 1);
+			transform.parent.GetChild (x).GetChild (1).transform.localScale = new Vector2 ((hits>1)?0:0.5f, 1);
 		}
 	}
 

@@ -41,11 +41,11 @@ public class CreateOpp : MonoBehaviour {
 	/// </summary>
 	IEnumerator CreateNew(){
 		isBorn = false;
-		float temp = 3.0f;
+		float delay = 3.0f;
 		if (CPlayer.mKillNo > 10) {
-			temp = 2.25f;
+			delay = 2.25f;
 		}
-		yield return new WaitForSeconds (temp);
+		yield return new WaitForSeconds (delay);
 		Vector2 pos;
 		// Change alternates 0/1 so successive opponents take turns between the upper and lower
 		// right screen bands.

@@ -13,7 +13,7 @@ public class MenuAI : MonoBehaviour {
 	GameObject mPlr;
 	MenuPlayer mArrowParent;
 
-	float tmp1;
+	float swayTime;
 	float rnd;
 
 	// Use this for initialization
@@ -64,15 +64,15 @@ public class MenuAI : MonoBehaviour {
 				mScrPos2 = mPlayerPos;
 				mScrPos = mOppArrow.transform.position; // x,y
 				if (mArrowParent.mFireTime < 40) {	// First 40 time --> shake
-					mArrowParent.mOppAng = Mathf.Sin (tmp1) * 5f;
+					mArrowParent.mOppAng = Mathf.Sin (swayTime) * 5f;
 					if(mArrowParent.transform.name == "Archer1") {
 						mArrowParent.mOppAng -= 45.0f;
 					}else {
 						mArrowParent.mOppAng += 225.0f;
 					}
-					tmp1 += Time.deltaTime * 5f;
+					swayTime += Time.deltaTime * 5f;
 				} else {			// After 40 time --> Fire
-					tmp1 = 0;
+					swayTime = 0;
 					// The random offset is chosen once, on frame 40, so the aim eases toward a
 					// steady angle.
 					if (mArrowParent.mFireTime == 40) {
@@ -82,8 +82,8 @@ public class MenuAI : MonoBehaviour {
 							rnd = Random.Range (160, 170);
 						}
 					}
-					float temp = (Mathf.Atan2 (mScrPos.y - mScrPos2.y, mScrPos.x - mScrPos2.x) * Mathf.Rad2Deg) + rnd;
-					mArrowParent.mOppAng = Mathf.Lerp (mArrowParent.mOppAng, temp, 10.0f * Time.deltaTime);
+					float ang = (Mathf.Atan2 (mScrPos.y - mScrPos2.y, mScrPos.x - mScrPos2.x) * Mathf.Rad2Deg) + rnd;
+					mArrowParent.mOppAng = Mathf.Lerp (mArrowParent.mOppAng, ang, 10.0f * Time.deltaTime);
 				}
 			} else if (mArrowParent.mFireTime >= 60 && mArrowParent.mFireTime <70) { // Pull back trigger
 				// Draw length grows with distance to the target plus a 0.114 base.
@@ -100,11 +100,11 @@ public class MenuAI : MonoBehaviour {
 	void Shoot(){		//Fire arrow in direcction --> mScrPos2 - mScrPos
 		// The integer overload of Random.Range gives a whole impulse from 10 to 14.
 		float magn = Random.Range (10, 15);
-		Vector2 ang;
-		ang.x = (Mathf.Cos (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
-		ang.y = (Mathf.Sin (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
+		Vector2 force;
+		force.x = (Mathf.Cos (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
+		force.y = (Mathf.Sin (Mathf.Deg2Rad * mArrowParent.mOppAng)) * magn;
 		mOppArrow.gravityScale = 0.5f;
-		mOppArrow.AddForce (ang, ForceMode2D.Impulse);
+		mOppArrow.AddForce (force, ForceMode2D.Impulse);
 		isFire = mArrowParent.mIsShoot = true;
 		// Unparenting lets the arrow fly free of the bow's rotation.
 		mOppArrow.transform.parent = transform.root;

@@ -9,7 +9,7 @@ public class PlayerArrow : MonoBehaviour
 	Rigidbody2D mArrow;
 	Vector2 mScrPos, mScrPos2;
 	bool         isFire;
-	float tmp;
+	float swayTime;
 	bool ishilana=true;
 	void Start () 
 	{
@@ -49,7 +49,7 @@ public class PlayerArrow : MonoBehaviour
 			{
 				mScrPos=Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				mArrow.gravityScale = 0;
-				tmp=0;
+				swayTime=0;
 				ishilana=false;
 				transform.parent.parent.GetComponent<CPlayer>().PlayBow();
 			}
@@ -85,11 +85,11 @@ public class PlayerArrow : MonoBehaviour
 				{
 					if(shootForce>15f)
 						shootForce=15f;
-					Vector2 pos;
-					pos.x=Mathf.Cos(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
-					pos.y=Mathf.Sin(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
+					Vector2 force;
+					force.x=Mathf.Cos(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
+					force.y=Mathf.Sin(Mathf.Deg2Rad*CPlayer.mAng)*shootForce;
 
-					mArrow.AddForce(pos,ForceMode2D.Impulse);
+					mArrow.AddForce(force,ForceMode2D.Impulse);
 					mArrow.gravityScale = 0.5f;
 					isFire = CPlayer.mIsShoot = true;
 					transform.parent.parent.GetComponent<CPlayer>().PlayShot();
@@ -104,10 +104,10 @@ public class PlayerArrow : MonoBehaviour
 			// Idle sway: the aim wobbles ±5 degrees around -45.
 			if(ishilana)
 			{
-				CPlayer.mAng=Mathf.Sin(tmp)*5;
+				CPlayer.mAng=Mathf.Sin(swayTime)*5;
 				CPlayer.mAng-=45;
 
-				tmp+=Time.deltaTime*5;
+				swayTime+=Time.deltaTime*5;
 			}
 
 		}

@@ -32,7 +32,7 @@ public class UiManager : MonoBehaviour
     [SerializeField] GameObject mObjMusic, mObjSound, mCoinObj, mMenuPlayer1, mMenuPlayer2, NotEnough;
     public static bool isMusic = true, isSound= true;
     int[] mArmorPrize = new int[] { 0, 1, 2 }, mArrowPrize = new int[] { 0, 1, 2 };
-    float Change;
+    float mGameOverDelay;
     AudioSource mSrcClick;
     [SerializeField] AudioClip mClipClick;
     string Rate = "market://details?id=";
@@ -149,14 +149,14 @@ public class UiManager : MonoBehaviour
 
             if (GameScreen == Scr.GameGoinOver)
             {
-                // Change grows by 2 per scaled second, so passing 10 takes about 5 seconds and
+                // mGameOverDelay grows by 2 per scaled second, so passing 10 takes about 5 seconds and
                 // stalls while timeScale is 0.
-                Change += Time.deltaTime * 2;
+                mGameOverDelay += Time.deltaTime * 2;
 
-                if (Change > 10)
+                if (mGameOverDelay > 10)
                 {
                     GameScreen = Scr.GameOver;
-                    Change = 0;
+                    mGameOverDelay = 0;
 
                     // The interstitial shows on every second game over: mCnt 0 shows, 1 skips, 2
                     // shows.
