@@ -171,7 +171,7 @@ public class ArrowCollision : MonoBehaviour {
 			if (!mOpp.isKill) {
 				// The tenth kill switches the spawner to two opponents at once; every other kill
 				// spawns one.
-				if (CPlayer.mKillNo == 10) {
+				if (CPlayer.mKillNo == CreateOpp.Ten) {
 					CreateOpp.isBorn = false;
 					CreateOpp.isBorndouble = mOpp.isKill = true;
 				}

@@ -29,7 +29,7 @@ public class CreateOpp : MonoBehaviour {
 		if (UiManager.GameScreen == UiManager.Scr.GamePlay) {
 			if (isBorn == true) {
 				StartCoroutine (CreateNew ());
-			}else if(isBorndouble && CPlayer.mKillNo == 10){
+			}else if(isBorndouble && CPlayer.mKillNo == Ten){
 				StartCoroutine (CreateDouble ());
 			}
 		}
@@ -42,7 +42,7 @@ public class CreateOpp : MonoBehaviour {
 	IEnumerator CreateNew(){
 		isBorn = false;
 		float delay = 3.0f;
-		if (CPlayer.mKillNo > 10) {
+		if (CPlayer.mKillNo > Ten) {
 			delay = 2.25f;
 		}
 		yield return new WaitForSeconds (delay);
