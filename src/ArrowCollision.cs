@@ -273,7 +273,7 @@ public class ArrowCollision : MonoBehaviour {
 		// AchVal flags stop a second unlock and are persisted to PlayerPrefs below.
 		if (CPlayer.mKillNo == 30 && ServiceManager.Instance.AchVal[0] == 0) {	//Slayer
 			ServiceManager.Instance.AchVal[0] = 1;
-			ServiceManager.Instance.UnlockAchievement (ServiceManager.Instance.Ach[0]); //first done
+			ServiceManager.Instance.UnlockAchievement (ServiceManager.Instance.Ach[0]);
 		}
 		if (CPlayer.mKillNo == 50 && ServiceManager.Instance.AchVal[2] == 0) {  //Iron Hand (50)
 			ServiceManager.Instance.AchVal[2] = 1;
@@ -285,11 +285,11 @@ public class ArrowCollision : MonoBehaviour {
 		}
 		if (CPlayer.mHeadShot == 30 && ServiceManager.Instance.AchVal[1] == 0) {  // Head Shot
 			ServiceManager.Instance.AchVal[1] = 1;
-			ServiceManager.Instance.UnlockAchievement (ServiceManager.Instance.Ach[1]);  // second done
+			ServiceManager.Instance.UnlockAchievement (ServiceManager.Instance.Ach[1]);
 		}
 		if (CPlayer.mHeadShot == 40 && ServiceManager.Instance.AchVal[3] == 0) {
 			ServiceManager.Instance.AchVal[3] = 1;
-			ServiceManager.Instance.UnlockAchievement (ServiceManager.Instance.Ach[3]);	// fourth done
+			ServiceManager.Instance.UnlockAchievement (ServiceManager.Instance.Ach[3]);
 		}
 		for(int i=0; i< ServiceManager.Instance.AchVal.Length; i++){
 			PlayerPrefs.SetInt ("AchVal "+i, ServiceManager.Instance.AchVal[i]);

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, where a slip would not show in the job's own test.</summary>
+/// <summary>The rules the game rests on, where a slip would not show in GameTests.</summary>
 public class RuleTests : Play {
 	[Fact]
 	public void AimIsClampedAndForceCapped() {

@@ -9,8 +9,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Scr = UiManager.Scr;
 
-/// <summary>One test a job of ../shared/jobs.md, played through the host.</summary>
-public class JobTests : Play {
+/// <summary>One test for each thing the game does, played through the host.</summary>
+public class GameTests : Play {
 	[Fact]
 	public void MenuArchersDuel() {
 		Assert.Contains("Canvas/Menu/Best/Value: 0", Do("show"));
